@@ -107,9 +107,8 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
     {
         FlightplanRoute route = GlobalFlightData.Instance.GetFlightplanProfile().GetRoute();
         FlightplanWaypoint[] waypoints = route.GetCompleteRouteWaypoints();
-        // Returns the first waypoint linked to that side. Links from earlier redraws are cleared
-        // only for the fixed header and footer lines, so a stale link on another line can still
-        // match.
+        // Returns the first waypoint linked to that side. Each redraw first clears the links of the
+        // one before, so only a waypoint shown on that line can match.
         foreach (FlightplanWaypoint waypoint in waypoints)
         {
             if (waypoint.GetLinkedReader() == null)
@@ -293,7 +292,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
                 // next visit starts at the first waypoint.
                 if (scroller != 0)
                 {
-                    ScrollWaypoints(0);
+                    scroller = 0;
                     UpdateWaypoints();
                 }
             }
@@ -691,6 +690,10 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
             GlobalFlightData.Instance._flightplanProfile.GetRoute().GetCompleteRouteWaypoints();
         FMCScreenUIElement[] appropriateReaders =
             GetAppropriateWaypointReaders(); // filter keypad and placeholder readers.
+        foreach (FlightplanWaypoint point in waypoints)
+        {
+            point.SetFMCReader(null);
+        }
 
         for (int i = 0; i <= appropriateReaders.Length - 1; i++)
         {

@@ -1,0 +1,7 @@
+namespace Code.SOLNETIA_Code.Flight_Plan
+{
+    public interface IInsertableFlightplanData
+    {
+        bool TryInsertNextWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y);
+    }
+}
