@@ -980,19 +980,17 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
                 break;
 
             case FlightplanSection.SID:
-                route.GetDepartureProcedureData().TryInsertNextWaypoint(wpt, customTarget);
-                success = true;
+                success = route.GetDepartureProcedureData().TryInsertNextWaypoint(wpt, customTarget);
                 break;
 
             case FlightplanSection.Enroute:
                 route.GetEnrouteData().InsertWaypoint(wpt, customTarget,
                     0);
-                success = true;
+                success = route.GetEnrouteData().HasWaypoint(wpt);
                 break;
 
             case FlightplanSection.STAR:
-                route.GetArrivalProcedureData().TryInsertNextWaypoint(wpt, customTarget);
-                success = true;
+                success = route.GetArrivalProcedureData().TryInsertNextWaypoint(wpt, customTarget);
 
                 break;
 

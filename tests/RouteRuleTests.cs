@@ -65,17 +65,20 @@ public class RouteRuleTests : FmcTest
 
         Assert.Equal(new[] { "LFPG", "BBB", "EGLL" }, Names(Route.GetCompleteRouteWaypoints()));
         Assert.Equal(FlightplanSection.Undefined, aaa.GetWaypointFlightplanSection());
+
+        Route.GetDestinationData().EraseWaypoint(Route.GetCompleteRouteWaypoints()[2]);
+        Assert.False(Route.ValidRouteStructure());
     }
 
     [Fact]
     public void NamesTakeTheFirstMatchingTypeOfTheMap()
     {
-        Assert.Equal(WaypointType.Custom, FlightplanWaypoint.GetFirstWaypointTypeForString("LFPG"));
+        Assert.Equal(WaypointType.Airport, FlightplanWaypoint.GetFirstWaypointTypeForString("LFPG"));
         Assert.Contains(WaypointType.Airport, FlightplanWaypoint.GetWaypointTypesForString("LFPG"));
         Assert.Equal(new[] { WaypointType.Undefined }, FlightplanWaypoint.GetWaypointTypesForString("AB-C"));
 
         Assert.True(FlightplanWaypoint.CheckValidRegex("RWY27L", out WaypointType runway));
-        Assert.Equal(WaypointType.Custom, runway);
+        Assert.Equal(WaypointType.Runway, runway);
         Assert.False(FlightplanWaypoint.CheckValidRegex("ABCDEFGHIJKLM", out WaypointType none));
         Assert.Equal(WaypointType.Undefined, none);
     }

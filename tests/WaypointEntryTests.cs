@@ -89,6 +89,17 @@ public class WaypointEntryTests : FmcTest
 
         Assert.Equal("CANT INSERT AFTER DESTINATION.", Scratchpad);
         Assert.Equal(3, Route.GetCompleteRouteWaypoints().Length);
+
+        FlightplanWaypoint sid = new FlightplanWaypoint("SSS", WaypointType.User);
+        Route.GetDepartureProcedureData().SetWaypoints(sid);
+        Page(F_PLN);
+        Press(L2);
+        Route.GetDepartureProcedureData().EraseWaypoint(sid);
+        Type("LFPO");
+        Press(R3);
+
+        Assert.Equal("SSS", MainText(L1));
+        Assert.Equal(3, Route.GetCompleteRouteWaypoints().Length);
     }
 
     [Fact]
@@ -105,5 +116,8 @@ public class WaypointEntryTests : FmcTest
         Assert.Equal("CCC", Name(L2));
         Assert.Equal("BBB", Name(L3));
         Assert.Equal("", Scratchpad);
+
+        Press(L2);
+        Assert.Equal("<Vor DATA>", SubText(L1));
     }
 }

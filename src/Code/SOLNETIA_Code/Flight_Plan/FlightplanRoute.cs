@@ -57,8 +57,8 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// <summary>
         /// Order matters: index 0 is always the origin airport waypoint and the last index is
         /// always the destination's, so the result always has at least 2 entries. With no SID,
-        /// enroute or STAR waypoints it holds exactly those 2, and either may be null if no airport
-        /// was chosen or it was erased.
+        /// enroute or STAR waypoints it holds exactly those 2. With no airport chosen an end is an
+        /// empty Undefined waypoint; it is null only once it was erased.
         /// </summary>
         public FlightplanWaypoint[] GetCompleteRouteWaypoints()
         {
@@ -209,10 +209,9 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             if (GetOriginData().IsInitialized())
             {
                 FlightplanWaypoint[] waypoints = GetCompleteRouteWaypoints();
-                // These log lines run before the length checks; they throw if either end waypoint
-                // is null, though the route array itself always has at least 2 entries.
-                Debug.Log("VRS 0 :: " + waypoints[0].GetWaypointRealName());
-                Debug.Log("VRS ^1 :: " + waypoints[waypoints.Length - 1].GetWaypointRealName());
+                // These log lines run before the length checks; a null end waypoint logs no name.
+                Debug.Log("VRS 0 :: " + waypoints[0]?.GetWaypointRealName());
+                Debug.Log("VRS ^1 :: " + waypoints[waypoints.Length - 1]?.GetWaypointRealName());
 
                 // GetCompleteRouteWaypoints always adds origin and destination, so these two
                 // length checks never return here.
@@ -229,7 +228,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 }
 
                 // The null check only runs for a 2-entry route; with more entries a null end
-                // waypoint throws at the type checks below.
+                // waypoint fails the Airport checks below.
                 if (waypoints.Length == 2)
                 {
                     bool WP_HAS_NULL = WaypointsHasNull();
@@ -242,8 +241,8 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                     }
                 }
 
-                bool firstWpIsAirport = waypoints[0].GetWaypointType() == WaypointType.Airport;
-                bool lastWpIsAirport = waypoints[waypoints.Length - 1].GetWaypointType() == WaypointType.Airport;
+                bool firstWpIsAirport = waypoints[0]?.GetWaypointType() == WaypointType.Airport;
+                bool lastWpIsAirport = waypoints[waypoints.Length - 1]?.GetWaypointType() == WaypointType.Airport;
                 bool hasAirportAtBook = firstWpIsAirport && lastWpIsAirport;
 
                 Debug.Log(string.Format("Valid route structure: {0}", hasAirportAtBook));

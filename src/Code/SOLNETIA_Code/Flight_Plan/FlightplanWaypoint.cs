@@ -175,25 +175,25 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         static string defaultWaypointRegex = "^[A-Z0-9]{2,5}$";
 
         /// <summary>
-        /// Several patterns overlap. For example, "ABC" matches Custom, Fix, Vor, Ndb, Rnav and
-        /// more, so any lookup that stops at the first match depends on dictionary enumeration
-        /// order.
+        /// Several patterns overlap. For example, "ABC" matches Vor, Ndb, Fix, Rnav, Custom and
+        /// more, so the entries run from the narrowest pattern to the widest: a lookup that stops
+        /// at the first match finds the most specific type ("ABC" Vor, "LFPG" Airport).
         /// </summary>
         public static readonly Dictionary<WaypointType, string> WaypointTypeRegexMap =
             new Dictionary<WaypointType, string>()
             {
-                { WaypointType.Custom, "^[A-Z0-9]{1,12}$" },
-                { WaypointType.Fix, defaultWaypointRegex },
                 { WaypointType.Vor, "^[A-Z]{3}$" },
                 { WaypointType.Vordme, "^[A-Z]{3}$" },
                 { WaypointType.Vortac, "^[A-Z]{3}$" },
                 { WaypointType.Ndb, "^[A-Z]{1,3}$" },
-                { WaypointType.Rnav, "^[A-Z0-9]{2,12}$" },
-                { WaypointType.Intersection, defaultWaypointRegex },
                 { WaypointType.Airport, "^[A-Z]{4}$" },
                 { WaypointType.Runway, "^(RWY)?[0-9]{2}[LCR]?$" },
+                { WaypointType.Fix, defaultWaypointRegex },
+                { WaypointType.Intersection, defaultWaypointRegex },
                 { WaypointType.Undefined, defaultWaypointRegex },
-                { WaypointType.User, defaultWaypointRegex }
+                { WaypointType.User, defaultWaypointRegex },
+                { WaypointType.Rnav, "^[A-Z0-9]{2,12}$" },
+                { WaypointType.Custom, "^[A-Z0-9]{1,12}$" }
             };
 
         /// <summary>
