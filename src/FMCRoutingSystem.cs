@@ -931,7 +931,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
         FlightplanWaypoint insertable = new FlightplanWaypoint(waypointName, wpx_type, true);
         // The new waypoint takes the section of the last interacted waypoint; this assumes one was
         // set when the data page was opened.
-        insertable.SetWaypointFlightplanSection(FlightplanWaypoint.GetLastInterctedWaypoint()
+        insertable.SetWaypointFlightplanSection(FlightplanWaypoint.GetLastInteractedWaypoint()
             .GetWaypointFlightplanSection());
 
         InsertWaypoint(insertable);
@@ -942,7 +942,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
     {
         if (customTarget == null)
         {
-            customTarget = FlightplanWaypoint.GetLastInterctedWaypoint();
+            customTarget = FlightplanWaypoint.GetLastInteractedWaypoint();
             Debug.Log("Waypoint insertion system appointed {} as insertion target.");
         }
 

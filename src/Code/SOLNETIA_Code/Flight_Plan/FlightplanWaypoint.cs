@@ -25,7 +25,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         private IInsertableFlightplanData containerData = null;
 
 
-        public static FlightplanWaypoint GetLastInterctedWaypoint()
+        public static FlightplanWaypoint GetLastInteractedWaypoint()
         {
             return _lastClickedWaypoint;
         }
@@ -44,37 +44,35 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// Only airport and runway sources get a name and type; any other FMCDataJS leaves the name
         /// empty and the type Undefined.
         /// </summary>
-        public FlightplanWaypoint(FMCDataJS dataset, bool r = true)
+        public FlightplanWaypoint(FMCDataJS dataset, bool removable = true)
         {
             string name = "";
             WaypointType type = WaypointType.Undefined;
 
             switch (dataset)
             {
-                case AirportJSON _:
-                    var cast = (AirportJSON)dataset;
-                    name = cast.ident;
+                case AirportJSON airport:
+                    name = airport.ident;
                     type = WaypointType.Airport;
                     break;
-                case RunwayJS _:
-                    var cast2 = (RunwayJS)dataset;
-                    name = cast2.he_ident;
+                case RunwayJS runway:
+                    name = runway.he_ident;
                     type = WaypointType.Runway;
                     break;
             }
 
             WaypointName = name;
             WaypointType = type;
-            _removable = r;
+            _removable = removable;
             _source = dataset;
         }
 
-        public FlightplanWaypoint(string name, WaypointType type, bool r = true)
+        public FlightplanWaypoint(string name, WaypointType type, bool removable = true)
         {
             WaypointName = name;
             WaypointType = type;
             _source = null;
-            _removable = r;
+            _removable = removable;
         }
 
         public FMCDataJS GetDataSource()
@@ -82,17 +80,17 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             return _source;
         }
 
-        public void SetWaypointName(string _name) => WaypointName = _name;
+        public void SetWaypointName(string name) => WaypointName = name;
         public bool IsRemovable() => _removable;
 
-        public void SetRemovable(bool r)
+        public void SetRemovable(bool removable)
         {
-            _removable = r;
+            _removable = removable;
             Debug.Log(string.Format("Set removable to [{0}] for {1}.", _removable, this.GetWaypointRealName()));
         }
 
         public string GetWaypointTitle() => waypointTitle;
-        public void SetWaypointTitle(string _title) => waypointTitle = _title;
+        public void SetWaypointTitle(string title) => waypointTitle = title;
 
         public FlightplanSection GetWaypointFlightplanSection() => _waypointSection;
 
@@ -113,9 +111,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// </summary>
         public string GetWaypointDisplayName()
         {
-            bool discons = IsDiscontinuity();
-
-            switch (discons)
+            switch (IsDiscontinuity())
             {
                 case true:
                     return _discontinuityLine;
@@ -128,7 +124,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
 
         public FMCScreenUIElement GetLinkedReader() => _linkedReader;
-        public void SetFMCReader(FMCScreenUIElement _rdr) => _linkedReader = _rdr;
+        public void SetFMCReader(FMCScreenUIElement reader) => _linkedReader = reader;
 
         public WaypointType GetWaypointType() => WaypointType;
 
@@ -215,14 +211,13 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         public static bool CheckValidRegex(string input)
         {
-            WaypointType wpType;
-            return CheckValidRegex(input, out wpType);
+            return CheckValidRegex(input, out WaypointType _);
         }
 
-        public static bool CheckValidRegex(string input, out WaypointType WP_TYPE)
+        public static bool CheckValidRegex(string input, out WaypointType waypointType)
         {
-            bool success = CheckValidRegex(input, out KeyValuePair<WaypointType, string> foundKVP);
-            WP_TYPE = foundKVP.Key;
+            bool success = CheckValidRegex(input, out KeyValuePair<WaypointType, string> foundMapping);
+            waypointType = foundMapping.Key;
             return success;
         }
 
@@ -230,7 +225,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// Returns the first matching entry in enumeration order. On no match the output is
         /// default, so the type overload reports the enum's default value together with false.
         /// </summary>
-        public static bool CheckValidRegex(string input, out KeyValuePair<WaypointType, string> OUTPUT_KVP)
+        public static bool CheckValidRegex(string input, out KeyValuePair<WaypointType, string> foundMapping)
         {
             foreach (var mapping in WaypointTypeRegexMap)
             {
@@ -239,14 +234,14 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
                 if (matches)
                 {
-                    OUTPUT_KVP = mapping;
+                    foundMapping = mapping;
                     Debug.Log("FlightplanWaypoint.CheckValidRegex: Tested waypoint name " + input +
                               " passed regex: " + regex);
                     return true;
                 }
             }
 
-            OUTPUT_KVP = default;
+            foundMapping = default;
             return false;
         }
 
@@ -264,11 +259,11 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 if (matches) possibleTypes.Add(mapping.Key);
             }
 
-            bool isAllAmbiguous = possibleTypes.Count > 0;
+            bool foundAnyType = possibleTypes.Count > 0;
 
-            if (!isAllAmbiguous) return new WaypointType[1] { WaypointType.Undefined };
+            if (!foundAnyType) return new WaypointType[1] { WaypointType.Undefined };
 
-            switch (isAllAmbiguous)
+            switch (foundAnyType)
             {
                 case true:
                     return possibleTypes.ToArray();
