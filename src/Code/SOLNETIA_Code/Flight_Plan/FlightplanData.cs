@@ -41,9 +41,9 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// Negative results prepend, past-end results append, and an empty list or null anchor
         /// appends.
         /// </summary>
-        public void InsertWaypoint(FlightplanWaypoint waypoint, FlightplanWaypoint indexOfWaypoint, int offset = 0)
+        public void InsertWaypoint(FlightplanWaypoint waypoint, FlightplanWaypoint anchorWaypoint, int offset = 0)
         {
-            if (_waypoints.Count == 0 || indexOfWaypoint == null)
+            if (_waypoints.Count == 0 || anchorWaypoint == null)
             {
                 AddWaypoint(waypoint);
                 Debug.LogWarning(
@@ -51,21 +51,18 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 return;
             }
 
-            bool flag = _waypoints.Contains(indexOfWaypoint);
-
-            if (!flag)
+            if (!_waypoints.Contains(anchorWaypoint))
             {
                 // An anchor not in the list leaves the waypoint unadded and its section unchanged.
-                Debug.LogError("SID does NOT contain " + indexOfWaypoint.GetWaypointRealName() + " to insert at.");
+                Debug.LogError("SID does NOT contain " + anchorWaypoint.GetWaypointRealName() + " to insert at.");
                 return;
             }
 
-            int indexOfWaypointInt = _waypoints.IndexOf(indexOfWaypoint);
-            int insertOffset = indexOfWaypointInt + 1 + offset;
+            int insertIndex = _waypoints.IndexOf(anchorWaypoint) + 1 + offset;
 
-            if (insertOffset < _waypoints.Count)
+            if (insertIndex < _waypoints.Count)
             {
-                if (insertOffset < 0)
+                if (insertIndex < 0)
                 {
                     var alteredArr = new List<FlightplanWaypoint>();
                     alteredArr.Add(waypoint);
@@ -74,7 +71,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 }
                 else
                 {
-                    _waypoints.Insert(insertOffset, waypoint);
+                    _waypoints.Insert(insertIndex, waypoint);
                 }
             }
             else
@@ -87,9 +84,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         public void TryRemoveWaypoint(FlightplanWaypoint waypoint)
         {
-            bool contains = _waypoints.Contains(waypoint);
-
-            if (contains)
+            if (_waypoints.Contains(waypoint))
             {
                 _waypoints.Remove(waypoint);
                 waypoint.SetWaypointFlightplanSection(FlightplanSection.Undefined);
@@ -119,44 +114,39 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// </summary>
         public void EraseWaypoint(FlightplanWaypoint wp)
         {
-            bool contains = _waypoints.Contains(wp);
-
-            if (contains)
+            if (_waypoints.Contains(wp))
             {
                 _waypoints.Remove(wp);
                 _waypoints.TrimExcess();
-                Debug.Log("Erased " + wp.GetWaypointRealName() + " from " + GetFlightplanSection().ToString() + ".");
+                Debug.Log("Erased " + wp.GetWaypointRealName() + " from " + GetFlightplanSection() + ".");
             }
         }
 
         public bool HasWaypoint(FlightplanWaypoint wp)
         {
-            var wplist = GetAllWaypoints();
-            return wplist.Contains(wp);
+            return GetAllWaypoints().Contains(wp);
         }
 
         /// <summary>
-        /// Keeps the position of X. When X isn't in the list nothing changes and Y keeps its old
-        /// tag.
+        /// Keeps the position of the target. When the target isn't in the list nothing changes and
+        /// the replacement keeps its old tag.
         /// </summary>
-        public void ReplaceWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y)
+        public void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement)
         {
             FlightplanWaypoint[] waypoints = GetAllWaypoints();
 
-            if (waypoints.Contains(X))
+            if (waypoints.Contains(target))
             {
-                var list = waypoints.ToList();
+                int indexOfTarget = _waypoints.IndexOf(target);
 
-                int indexOfX = list.IndexOf(X);
-
-                _waypoints[indexOfX] = Y;
-                Y.SetWaypointFlightplanSection(GetFlightplanSection());
+                _waypoints[indexOfTarget] = replacement;
+                replacement.SetWaypointFlightplanSection(GetFlightplanSection());
             }
         }
 
-        public bool TryInsertNextWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y)
+        public bool TryInsertNextWaypoint(FlightplanWaypoint waypoint, FlightplanWaypoint target)
         {
-            return FlightplanDataFunctions.TryInsertNextWaypoint(_waypoints, X, Y);
+            return FlightplanDataFunctions.TryInsertNextWaypoint(_waypoints, waypoint, target);
         }
     }
 
@@ -189,9 +179,9 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             waypoint.SetWaypointFlightplanSection(GetFlightplanSection());
         }
 
-        public void InsertWaypoint(FlightplanWaypoint waypoint, FlightplanWaypoint indexOfWaypoint, int offset = 0)
+        public void InsertWaypoint(FlightplanWaypoint waypoint, FlightplanWaypoint anchorWaypoint, int offset = 0)
         {
-            if (_enrouteWaypoints.Count == 0 || indexOfWaypoint == null)
+            if (_enrouteWaypoints.Count == 0 || anchorWaypoint == null)
             {
                 AddWaypoint(waypoint);
                 Debug.LogWarning(
@@ -199,21 +189,18 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 return;
             }
 
-            bool flag = _enrouteWaypoints.Contains(indexOfWaypoint);
-
-            if (!flag)
+            if (!_enrouteWaypoints.Contains(anchorWaypoint))
             {
                 // An anchor not in the list leaves the waypoint unadded.
-                Debug.LogError("SID does NOT contain " + indexOfWaypoint + " to insert at.");
+                Debug.LogError("SID does NOT contain " + anchorWaypoint + " to insert at.");
                 return;
             }
 
-            int indexOfWaypointInt = _enrouteWaypoints.IndexOf(indexOfWaypoint);
-            int insertOffset = indexOfWaypointInt + 1 + offset;
+            int insertIndex = _enrouteWaypoints.IndexOf(anchorWaypoint) + 1 + offset;
 
-            if (insertOffset < _enrouteWaypoints.Count)
+            if (insertIndex < _enrouteWaypoints.Count)
             {
-                if (insertOffset < 0)
+                if (insertIndex < 0)
                 {
                     var alteredArr = new List<FlightplanWaypoint>();
                     alteredArr.Add(waypoint);
@@ -222,7 +209,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 }
                 else
                 {
-                    _enrouteWaypoints.Insert(insertOffset, waypoint);
+                    _enrouteWaypoints.Insert(insertIndex, waypoint);
                 }
             }
             else
@@ -233,15 +220,15 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             waypoint.SetWaypointFlightplanSection(GetFlightplanSection());
         }
 
-        public void ReplaceWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y)
+        public void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement)
         {
             FlightplanWaypoint[] waypoints = GetAllWaypoints();
 
-            if (waypoints.Contains(X))
+            if (waypoints.Contains(target))
             {
-                int indexOfX = _enrouteWaypoints.IndexOf(X);
-                _enrouteWaypoints[indexOfX] = Y;
-                Y.SetWaypointFlightplanSection(GetFlightplanSection());
+                int indexOfTarget = _enrouteWaypoints.IndexOf(target);
+                _enrouteWaypoints[indexOfTarget] = replacement;
+                replacement.SetWaypointFlightplanSection(GetFlightplanSection());
             }
         }
 
@@ -268,10 +255,10 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
             if (waypoints.Contains(waypoint))
             {
-                var scopy = waypoints.ToList();
-                scopy.Remove(waypoint);
-                scopy.TrimExcess();
-                _enrouteWaypoints = scopy;
+                var remainingWaypoints = waypoints.ToList();
+                remainingWaypoints.Remove(waypoint);
+                remainingWaypoints.TrimExcess();
+                _enrouteWaypoints = remainingWaypoints;
                 waypoint.SetWaypointFlightplanSection(FlightplanSection.Undefined);
             }
         }
@@ -280,9 +267,8 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         public FlightplanWaypoint[] GetAllWaypoints()
         {
-            var cast = _enrouteWaypoints.ToArray();
             Debug.Log(String.Format("Retrieved {0} enroute waypoints.", _enrouteWaypoints.Count));
-            return cast;
+            return _enrouteWaypoints.ToArray();
         }
 
         public void ClearAllData()
@@ -293,13 +279,12 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
         public bool HasWaypoint(FlightplanWaypoint wp)
         {
-            var wplist = GetAllWaypoints();
-            return wplist.Contains(wp);
+            return GetAllWaypoints().Contains(wp);
         }
 
-        public bool TryInsertNextWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y)
+        public bool TryInsertNextWaypoint(FlightplanWaypoint waypoint, FlightplanWaypoint target)
         {
-            return FlightplanDataFunctions.TryInsertNextWaypoint(_enrouteWaypoints, X, Y);
+            return FlightplanDataFunctions.TryInsertNextWaypoint(_enrouteWaypoints, waypoint, target);
         }
     }
 
@@ -431,15 +416,14 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 _selectedAirport.SetWaypoint(null);
         }
 
-        public void ReplaceWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y)
+        public void ReplaceWaypoint(FlightplanWaypoint target, FlightplanWaypoint replacement)
         {
             Debug.LogError("Can not replace departure airport with waypoint through using ReplaceWaypoint().");
         }
 
         public bool HasWaypoint(FlightplanWaypoint wp)
         {
-            var wplist = GetAllWaypoints();
-            return wplist.Contains(wp);
+            return GetAllWaypoints().Contains(wp);
         }
     }
 }

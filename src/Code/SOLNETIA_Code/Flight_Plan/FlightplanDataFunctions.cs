@@ -6,21 +6,21 @@ namespace Code.SOLNETIA_Code.Flight_Plan
     public static class FlightplanDataFunctions
     {
         /// <summary>
-        /// Puts X right after Y in the list.
+        /// Puts the waypoint right after the target in the list.
         /// </summary>
-        public static bool TryInsertNextWaypoint(List<FlightplanWaypoint> list, FlightplanWaypoint X,
-            FlightplanWaypoint Y)
+        public static bool TryInsertNextWaypoint(List<FlightplanWaypoint> list, FlightplanWaypoint waypoint,
+            FlightplanWaypoint target)
         {
-            int indexOfY = list.IndexOf(Y);
+            int indexOfTarget = list.IndexOf(target);
 
-            if (indexOfY < 0)
+            if (indexOfTarget < 0)
             {
-                Debug.LogError("Can not insert " + X.GetWaypointRealName() + ": the section does not hold " +
-                               Y.GetWaypointRealName() + ".");
+                Debug.LogError("Can not insert " + waypoint.GetWaypointRealName() + ": the section does not hold " +
+                               target.GetWaypointRealName() + ".");
                 return false;
             }
 
-            list.Insert(indexOfY + 1, X);
+            list.Insert(indexOfTarget + 1, waypoint);
             return true;
         }
     }

@@ -2,6 +2,6 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 {
     public interface IInsertableFlightplanData
     {
-        bool TryInsertNextWaypoint(FlightplanWaypoint X, FlightplanWaypoint Y);
+        bool TryInsertNextWaypoint(FlightplanWaypoint waypoint, FlightplanWaypoint target);
     }
 }
