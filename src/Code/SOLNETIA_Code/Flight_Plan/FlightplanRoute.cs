@@ -24,7 +24,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         public ArrivalProcedureData GetArrivalProcedureData() => _arrivalProcedureData;
         public CompanyRoute GetCompanyRoute() => _companyRoute;
 
-        public void SetCompanyRoute(CompanyRoute corte) => _companyRoute = corte;
+        public void SetCompanyRoute(CompanyRoute companyRoute) => _companyRoute = companyRoute;
 
         /// <summary>
         /// Replaces any existing company route; both origin and destination selections must exist,
@@ -82,7 +82,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// sections is only looked at in the first one. The order is origin, destination,
         /// alternate, SID, STAR, enroute.
         /// </summary>
-        public void EraseWaypoint(FlightplanWaypoint WP_TO_ERASE)
+        public void EraseWaypoint(FlightplanWaypoint waypointToErase)
         {
             var allDatas = new List<IFlightplanData>();
 
@@ -93,29 +93,29 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             allDatas.Add(GetArrivalProcedureData());
             allDatas.Add(GetEnrouteData());
 
-            Debug.Log("Searching for Waypoint: " + WP_TO_ERASE.GetWaypointRealName() + " to erase...");
+            Debug.Log("Searching for Waypoint: " + waypointToErase.GetWaypointRealName() + " to erase...");
 
             foreach (var dataset in allDatas)
             {
                 var waypointsInSet = dataset.GetAllWaypoints();
 
-                if (waypointsInSet.Contains(WP_TO_ERASE))
+                if (waypointsInSet.Contains(waypointToErase))
                 {
-                    Debug.Log(string.Format("Found Waypoint: {0} in section: {1}.", WP_TO_ERASE.GetWaypointRealName(),
+                    Debug.Log(string.Format("Found Waypoint: {0} in section: {1}.", waypointToErase.GetWaypointRealName(),
                         dataset.GetFlightplanSection()));
 
                     // A non-removable waypoint is only logged; no section is changed and the event
                     // is not raised.
-                    if (WP_TO_ERASE.IsRemovable())
+                    if (waypointToErase.IsRemovable())
                     {
-                        dataset.EraseWaypoint(WP_TO_ERASE);
+                        dataset.EraseWaypoint(waypointToErase);
                         FMCController.Instance.RefreshFMCPage();
-                        OnFlightplanWaypointErased?.Invoke(WP_TO_ERASE);
-                        Debug.Log("Erased Waypoint: " + WP_TO_ERASE.GetWaypointRealName() + " from waypoints.");
+                        OnFlightplanWaypointErased?.Invoke(waypointToErase);
+                        Debug.Log("Erased Waypoint: " + waypointToErase.GetWaypointRealName() + " from waypoints.");
                         break;
                     }
 
-                    Debug.LogError("Unable to Erase Non-Rem. Waypoint: " + WP_TO_ERASE.GetWaypointRealName() +
+                    Debug.LogError("Unable to Erase Non-Rem. Waypoint: " + waypointToErase.GetWaypointRealName() +
                                    " from waypoints.");
                     break;
                 }
@@ -169,7 +169,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
             if (withinRoute)
             {
                 Debug.Log(string.Format("Replaced {0} with {1} / Section: {2}", target.GetWaypointRealName(),
-                    replacement.GetWaypointRealName(), replacement.GetWaypointFlightplanSection().ToString()));
+                    replacement.GetWaypointRealName(), replacement.GetWaypointFlightplanSection()));
             }
 
             return withinRoute;
@@ -179,21 +179,21 @@ namespace Code.SOLNETIA_Code.Flight_Plan
         /// Origin maps to the enroute list, so waypoints added "after origin" end up enroute;
         /// Destination and other sections are silently ignored.
         /// </summary>
-        public void AddWaypoint(FlightplanWaypoint wpx, FlightplanSection section)
+        public void AddWaypoint(FlightplanWaypoint waypoint, FlightplanSection section)
         {
             switch (section)
             {
                 case FlightplanSection.Origin:
-                    _enrouteData.AddWaypoint(wpx);
+                    _enrouteData.AddWaypoint(waypoint);
                     break;
                 case FlightplanSection.SID:
-                    _departureProcedureData.AddWaypoint(wpx);
+                    _departureProcedureData.AddWaypoint(waypoint);
                     break;
                 case FlightplanSection.Enroute:
-                    _enrouteData.AddWaypoint(wpx);
+                    _enrouteData.AddWaypoint(waypoint);
                     break;
                 case FlightplanSection.STAR:
-                    _arrivalProcedureData.AddWaypoint(wpx);
+                    _arrivalProcedureData.AddWaypoint(waypoint);
                     break;
             }
         }
@@ -220,9 +220,9 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                     return false;
                 }
 
-                bool gt2Waypoints = waypoints.Length >= 2;
+                bool atLeastTwoWaypoints = waypoints.Length >= 2;
 
-                if (gt2Waypoints == false)
+                if (atLeastTwoWaypoints == false)
                 {
                     return false;
                 }
@@ -231,9 +231,7 @@ namespace Code.SOLNETIA_Code.Flight_Plan
                 // waypoint fails the Airport checks below.
                 if (waypoints.Length == 2)
                 {
-                    bool WP_HAS_NULL = WaypointsHasNull();
-
-                    if (WP_HAS_NULL)
+                    if (WaypointsHasNull())
                     {
                         Debug.LogError(
                             "Waypoints has only 2 elements and one of them is NULL. returning INVALID route bool.");
@@ -243,12 +241,12 @@ namespace Code.SOLNETIA_Code.Flight_Plan
 
                 bool firstWpIsAirport = waypoints[0]?.GetWaypointType() == WaypointType.Airport;
                 bool lastWpIsAirport = waypoints[waypoints.Length - 1]?.GetWaypointType() == WaypointType.Airport;
-                bool hasAirportAtBook = firstWpIsAirport && lastWpIsAirport;
+                bool hasAirportAtBothEnds = firstWpIsAirport && lastWpIsAirport;
 
-                Debug.Log(string.Format("Valid route structure: {0}", hasAirportAtBook));
+                Debug.Log(string.Format("Valid route structure: {0}", hasAirportAtBothEnds));
 
 
-                validStructure = hasAirportAtBook;
+                validStructure = hasAirportAtBothEnds;
             }
             else
             {
