@@ -268,11 +268,11 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
                     // The bottom line's subtext is compared with the last route waypoint name;
                     // when they match, the last waypoint is already on screen and scrolling down
                     // stops even if the index maximum is not reached.
-                    string sb_text = FMCStringUtility.CleanString(BottomReader().GetSubText().ToUpper());
-                    string cw_ref = FMCStringUtility.CleanString(
+                    string bottomSubText = FMCStringUtility.CleanString(BottomReader().GetSubText().ToUpper());
+                    string lastWaypointName = FMCStringUtility.CleanString(
                         route.GetCompleteRouteWaypoints()[route.GetCompleteRouteWaypoints().Length - 1]
                             .GetWaypointRealName());
-                    if (!(sb_text == cw_ref))
+                    if (!(bottomSubText == lastWaypointName))
                     {
                         ScrollWaypoints(1);
                     }
@@ -402,10 +402,10 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
                 // open insertion system only if delete system is NOT active.
                 if (!FMCDeletionSystem.GetAwaitingDeletion())
                 {
-                    FlightplanWaypoint emp1;
-                    if (TrySwapWaypointIntoDiscontinuityWaypoint(keypad, clickedWaypoint, out emp1))
+                    FlightplanWaypoint insertedWaypoint;
+                    if (TrySwapWaypointIntoDiscontinuityWaypoint(keypad, clickedWaypoint, out insertedWaypoint))
                     {
-                        Debug.Log($"** Waypoint insertion attempt of [{emp1.GetWaypointRealName()}] successful. **");
+                        Debug.Log($"** Waypoint insertion attempt of [{insertedWaypoint.GetWaypointRealName()}] successful. **");
                     }
                     else
                     {
@@ -422,7 +422,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
             {
                 if (!TryOpenWaypoint(clickedWaypoint))
                 {
-                    Debug.LogError($"Unable to open desired waypoint.");
+                    Debug.LogError("Unable to open desired waypoint.");
                 }
             }
         }
@@ -461,7 +461,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
         }
 
         keypad = keypad.ToUpper();
-        bool validWaypointKeypad = FlightplanWaypoint.CheckValidRegex(keypad.ToUpper());
+        bool validWaypointKeypad = FlightplanWaypoint.CheckValidRegex(keypad);
 
         if (!validWaypointKeypad)
         {
@@ -478,7 +478,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
             WaypointType insertWaypointType = FlightplanWaypoint.GetFirstWaypointTypeForString(insertWaypointName);
             newWaypoint = new FlightplanWaypoint(insertWaypointName, insertWaypointType, true);
             Debug.Log(
-                $"Ready to insert new waypoint: NAME [{insertWaypointName}] / TYPE [{insertWaypointType.ToString()}].");
+                $"Ready to insert new waypoint: NAME [{insertWaypointName}] / TYPE [{insertWaypointType}].");
 
             FlightplanRoute route = GlobalFlightData.Instance.GetFlightplanProfile().GetRoute();
 
@@ -670,12 +670,10 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
     private void CreateEmptyRoutePage()
     {
         FMCScreenUIElement[] waypointReaders = GetAppropriateWaypointReaders();
-        int i = 1;
         foreach (FMCScreenUIElement reader in waypointReaders)
         {
             reader.SetMainText(" ");
             reader.SetSubText("-----");
-            i++;
         }
 
         FMCScreenRenderer.Instance.ThrowFMCError("NO F-PLN FOUND.");
@@ -797,8 +795,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
         {
             bool isFrom = fway == fromPoint;
             bool isTo = fway == toPoint;
-            bool appropriator = isFrom || isTo;
-            if (appropriator)
+            if (isFrom || isTo)
             {
                 continue;
             }
@@ -878,7 +875,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
     protected FMCScreenUIElement[] GetAppropriateWaypointReaders()
     {
         var list = FMCScreenRenderer.Instance.GetButtonUIReaders().ToList();
-        List<FMCScreenUIElement> clears = new List<FMCScreenUIElement>();
+        List<FMCScreenUIElement> routeReaders = new List<FMCScreenUIElement>();
         for (int i = 0; i <= list.Count - 1; i++)
         {
             if (list[i] != null)
@@ -887,19 +884,19 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
                 // the renderer's order, which sets which line shows which waypoint.
                 if (FMCPageElement.IsFlightPlanRouteElement(list[i].GetDataChannel()))
                 {
-                    clears.Add(list[i]);
+                    routeReaders.Add(list[i]);
                 }
             }
         }
 
-        clears.TrimExcess();
-        return clears.ToArray();
+        routeReaders.TrimExcess();
+        return routeReaders.ToArray();
     }
 
-    protected virtual void InsertNewWaypointFromString(string waypointName, WaypointType wpx_type)
+    protected virtual void InsertNewWaypointFromString(string waypointName, WaypointType waypointType)
     {
         waypointName = waypointName.ToUpper();
-        WaypointType initialWaypoint = wpx_type;
+        WaypointType initialType = waypointType;
 
         // The typed type is overridden: an airport pattern wins over a VOR pattern, and input
         // matching neither is rejected.
@@ -915,20 +912,20 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
 
         if (isAirport)
         {
-            wpx_type = WaypointType.Airport;
+            waypointType = WaypointType.Airport;
         }
         else if (isNAVAID)
         {
-            wpx_type = WaypointType.Vordme;
+            waypointType = WaypointType.Vordme;
         }
 
         if (isPossiblyValid)
         {
             Debug.Log(
-                $"Self-corrected waypoint [{waypointName}] from waypoint type: [{initialWaypoint}] to: [{wpx_type}]");
+                $"Self-corrected waypoint [{waypointName}] from waypoint type: [{initialType}] to: [{waypointType}]");
         }
 
-        FlightplanWaypoint insertable = new FlightplanWaypoint(waypointName, wpx_type, true);
+        FlightplanWaypoint insertable = new FlightplanWaypoint(waypointName, waypointType, true);
         // The new waypoint takes the section of the last interacted waypoint; this assumes one was
         // set when the data page was opened.
         insertable.SetWaypointFlightplanSection(FlightplanWaypoint.GetLastInteractedWaypoint()
@@ -1027,7 +1024,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
 
         // A reader this system does not hold is always accepted, since there is nothing to
         // release.
-        bool acc = unlock || !_slaveReaders.Contains(reader);
+        bool accepted = unlock || !_slaveReaders.Contains(reader);
         if (_slaveReaders.Contains(reader))
         {
             if (unlock)
@@ -1042,7 +1039,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
             }
         }
 
-        if (acc)
+        if (accepted)
         {
             Debug.Log($"{this} Accepted unlocking reader.");
         }
@@ -1051,7 +1048,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
             Debug.Log($"{this} Rejected unlocking reader.");
         }
 
-        return acc;
+        return accepted;
     }
 
     public bool RequestModifyReaderSubtext(FMCScreenUIElement reader, string value)
@@ -1061,7 +1058,7 @@ public class FMCRoutingSystem : MonoBehaviour, IFmcReaderLockAuthor
 
     public string GetUnlockMessage(FMCScreenUIElement reader)
     {
-        return $"Unlocked reader {reader.ButtonLRSide.ToString()} by {this}";
+        return $"Unlocked reader {reader.ButtonLRSide} by {this}";
     }
 
     public string GetLockMessage(FMCScreenUIElement reader)
